@@ -1,0 +1,11 @@
+using System;
+
+namespace AOT
+{
+	public sealed class MonoPInvokeCallbackAttribute : Attribute
+	{
+		public MonoPInvokeCallbackAttribute(Type type)
+		{
+		}
+	}
+}

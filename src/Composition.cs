@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class Composition : ScriptableObject
+{
+    public Sprite[] Sprites;
+}

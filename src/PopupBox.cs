@@ -1,0 +1,23 @@
+/*
+ * Each time the popup is enabled, its trigger button is made non-interactable.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PopupBox : MonoBehaviour
+{
+    public Button TriggerBtn;
+
+    private void OnEnable()
+    {
+        TriggerBtn.interactable = false;
+    }
+
+    private IEnumerator DelayInteraction()
+    {
+        yield return new WaitForSeconds(1);
+        TriggerBtn.interactable = true;
+    }
+}
