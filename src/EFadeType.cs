@@ -1,0 +1,8 @@
+/*
+ * How an ObscurInteractor goes away when tapped: hidden or destroyed.
+ */
+public enum EFadeType
+{
+    Inactive,
+    Destory
+}

@@ -1,0 +1,7 @@
+/*
+ * A coin display that EconomyManager tells to show the current coin count.
+ */
+public interface IRefreshCoin
+{
+    void RefreshCoin();
+}
