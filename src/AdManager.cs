@@ -74,6 +74,7 @@ public class AdManager : MonoBehaviour
         // On iOS, this pauses the Unity app while a full-screen ad is on screen.
         MobileAds.SetiOSAppPauseOnBackground(true);
         InitAd();
+        RequestBanner();
         // Both interstitial slots and the rewarded ad start loading at launch, so they can be
         // ready before first use.
         RequestHighInterstitial();

@@ -17,6 +17,9 @@ public class GiftManager : Singleton<GiftManager>
 
     void Start()
     {
+        SpawnTimer = new Timer(60000);
+        SpawnTimer.Elapsed += OnTimerElapsed;
+        SpawnTimer.Start();
     }
 
     void Update()

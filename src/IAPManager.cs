@@ -15,7 +15,9 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener {
 
     void Awake()
     {
-
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        IAPConfigurationHelper.PopulateConfigurationBuilder(ref builder, ProductCatalog.LoadDefaultCatalog());
+        UnityPurchasing.Initialize(this, builder);
     }
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {

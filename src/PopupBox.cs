@@ -1,5 +1,5 @@
 /*
- * Each time the popup is enabled, its trigger button is made non-interactable.
+ * Each time the popup is enabled, its trigger button is made non-interactable for one second.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ public class PopupBox : MonoBehaviour
     private void OnEnable()
     {
         TriggerBtn.interactable = false;
+        StartCoroutine(DelayInteraction());
     }
 
     private IEnumerator DelayInteraction()

@@ -52,6 +52,7 @@ public class UIController : MonoBehaviour
         !Singleton<GameManager>.Instance.IsCompleteSign) {
       SignPanel.SetActive(true);
     }
+    PlayerPrefs.SetInt("NextRun", 1);
 
     FirMenu.transform.Find("Collect").GetComponent<Toggle>().onValueChanged.AddListener(OnCollectBtnClick);
   }

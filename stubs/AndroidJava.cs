@@ -32,7 +32,7 @@ namespace UnityEngine
                     left -= Time.deltaTime;
                     if (left > 0) return;
                     Engine.FrameUpdate -= play;
-                    Console.WriteLine("[android] video finished: FreeCoinReward sent to FreeCoinPopupBox(Clone)");
+                    Console.WriteLine("[android] video ended: UnitySendMessage(FreeCoinPopupBox(Clone), FreeCoinReward)");
                     GameObject popup = GameObject.Find("FreeCoinPopupBox(Clone)");
                     if (popup != null) popup.SendMessage("FreeCoinReward");
                 };

@@ -245,7 +245,7 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
-            while (posted.TryDequeue(out var action))
+            for (int n = posted.Count; n > 0 && posted.TryDequeue(out var action); n--)
             {
                 Guard(action);
             }
@@ -610,6 +610,40 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>
+        /// What the serializer gives a new component: empty strings, lists, arrays and
+        /// serializable class instances instead of null.
+        /// </summary>
+        internal static void Fill(object obj, int depth = 0)
+        {
+            foreach (var f in SerializedFields(obj.GetType()))
+            {
+                var type = f.FieldType;
+                if (f.GetValue(obj) != null || typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type))
+                {
+                    continue;
+                }
+                if (type == typeof(string))
+                {
+                    f.SetValue(obj, "");
+                }
+                else if (type.IsArray)
+                {
+                    f.SetValue(obj, Array.CreateInstance(type.GetElementType(), 0));
+                }
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(obj, Activator.CreateInstance(type));
+                }
+                else if (!type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && depth < 7)
+                {
+                    var value = Activator.CreateInstance(type, true);
+                    Fill(value, depth + 1);
+                    f.SetValue(obj, value);
+                }
+            }
+        }
+
         static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
@@ -772,6 +806,7 @@ namespace UnityEngine
                 }
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.Fill(c);
             Attach(c);
             Engine.Added(c);
             return c;
@@ -2288,7 +2323,8 @@ namespace UnityEngine.Events
                 object[] values = args;
                 if (call.hasArgument)
                 {
-                    values = new object[] { method.GetParameters()[0].ParameterType == typeof(string) ? (object)call.stringArgument : call.intArgument };
+                    var type = method.GetParameters()[0].ParameterType;
+                    values = new object[] { type == typeof(string) ? call.stringArgument : type == typeof(bool) ? call.intArgument != 0 : (object)call.intArgument };
                 }
                 try
                 {
@@ -2325,6 +2361,7 @@ namespace UnityEngine.Events
         public void AddPersistentListener(UnityAction call) => AddPersistent(call, false, 0, null);
         public void AddPersistentListener(UnityAction<int> call, int argument) => AddPersistent(call, true, argument, null);
         public void AddPersistentListener(UnityAction<string> call, string argument) => AddPersistent(call, true, 0, argument);
+        public void AddPersistentListener(UnityAction<bool> call, bool argument) => AddPersistent(call, true, argument ? 1 : 0, null);
     }
 
     [Serializable]
