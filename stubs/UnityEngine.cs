@@ -59,10 +59,21 @@ namespace UnityEngine
             {
                 return null;
             }
-            int slash = path.IndexOf('/');
-            var root = Roots.LastOrDefault(r => r.name == (slash < 0 ? path : path.Substring(0, slash)));
-            var found = root == null || slash < 0 ? root?.transform : root.transform.Find(path.Substring(slash + 1));
-            return found != null ? found.gameObject : null;
+            // A part "name[i]" is the i-th of the objects with that name.
+            Transform found = null;
+            foreach (var part in path.Split('/'))
+            {
+                int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+                string name = open < 0 ? part : part.Substring(0, open);
+                int index = open < 0 ? 0 : int.Parse(part.Substring(open + 1, part.Length - open - 2));
+                var candidates = found == null ? Roots.Select(r => r.transform).Reverse() : found.children.Where(c => !c.destroyed);
+                found = candidates.Where(c => c.name == name).Skip(index).FirstOrDefault();
+                if (found == null)
+                {
+                    return null;
+                }
+            }
+            return found.gameObject;
         }
 
         public static void RegisterScene(string name, Action build)
