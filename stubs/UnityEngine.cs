@@ -437,11 +437,14 @@ namespace UnityEngine
         /// <summary>Empties the world, for a fresh launch in the same process.</summary>
         public static void Reset()
         {
-            foreach (var root in Roots.ToArray())
+            // Teardown can make objects (a singleton looked up in OnDisable); they go too.
+            while (Roots.Count > 0)
             {
-                DestroyNow(root);
+                foreach (var root in Roots.ToArray())
+                {
+                    DestroyNow(root);
+                }
             }
-            Roots.Clear();
             Behaviours.Clear();
             Coroutines.Clear();
             destroyQueue.Clear();
