@@ -318,6 +318,7 @@ public static class Scenes
 
         Btn("GachaBtn", rightBtns.transform).onClick.AddPersistentListener(gacha.gameObject.SetActive, true);
         Btn("StoreBtn", rightBtns.transform).onClick.AddPersistentListener(store.SetActive, true);
+        gacha.transform.Find("CoinBtn").GetComponent<Button>().onClick.AddPersistentListener(store.SetActive, true);
         Btn("SettingBtn", rightBtns.transform).onClick.AddPersistentListener(setting.SetActive, true);
 
         ui.FirMenu = firMenu;
@@ -425,7 +426,7 @@ public static class Scenes
         Audio(Obj("Kira", Add<Image>("Background", popup.transform).transform), "kira");
         popup.PropImage = Add<Image>("PropImage", popup.transform);
         popup.NewPropImage = Add<Image>("NewPropImage", popup.transform, false);
-        popup.ExtraBox = Obj("ExtraBox", popup.transform, false);
+        popup.ExtraBox = Obj("ExtraBox", t, false);
         Audio(popup.ExtraBox, "extra");
         return gacha.gameObject;
     }
