@@ -40,13 +40,14 @@ public static class Host
         {
             return;
         }
-        string arg = words.Length > 1 ? words[1] : null;
+        // A path may hold spaces (e.g. "Scroll View"): it is the rest of the line.
+        string arg = words.Length > 1 ? string.Join(" ", words.Skip(1)) : null;
         switch (words[0])
         {
             case "click": Engine.Click(Target(arg)); break;
             case "press": Engine.Press(Target(arg)); break;
             case "release": Engine.Release(Target(arg)); break;
-            case "drag": Engine.Drag(Target(arg), Number(words[2]), Number(words[3])); break;
+            case "drag": Engine.Drag(Target(string.Join(" ", words[1..^2])), Number(words[^2]), Number(words[^1])); break;
             case "enter": Engine.Enter(Target(arg)); break;
             case "exit": Engine.Exit(Target(arg)); break;
             case "pinch": Fingers(Number(arg), 0); break;

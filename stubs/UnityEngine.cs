@@ -256,6 +256,9 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
+            // Input that the host delivered between frames belongs to the frame before: what it
+            // destroyed is gone before this frame's scripts and coroutines run.
+            FlushDestroyed();
             for (int n = posted.Count; n > 0 && posted.TryDequeue(out var action); n--)
             {
                 Guard(action);
