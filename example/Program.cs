@@ -126,6 +126,19 @@ public static class Host
         {
             text.Append(" [off]");
         }
+        var p = t.localPosition;
+        if (p != Vector3.zero)
+        {
+            text.Append(" pos=").Append(p);
+        }
+        if (t.localScale != Vector3.one)
+        {
+            text.Append(" scale=").Append(t.localScale);
+        }
+        if (t.localEulerAngles.z != 0)
+        {
+            text.Append(" rot=").Append(t.localEulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture));
+        }
         var label = go.GetComponent<Text>();
         if (label != null)
         {

@@ -406,6 +406,7 @@ public static class Scenes
         gacha.ReturnBtn = Btn("ReturnBtn", t, gacha.OnReturnBtnClick);
         Btn("CoinBtn", t, gacha.OnGachaCoinBtnClick);
         var machine = Obj("Machine", t).transform;
+        Add<Rotator>("Light", machine).Speed = 30;
         gacha.KnobAnimator = Anim(machine, "Knob", true, 1f);
         gacha.GachaPoolAnimator = Anim(machine, "Pool", true);
         gacha.GachaAnimator = Anim(machine, "Gacha", false, 1f, 1.2f);

@@ -2012,7 +2012,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays nothing aloud: it prints the clip it starts and is playing while it lasts.</summary>
+    /// <summary>Plays nothing aloud: it prints the clip it starts, pauses and resumes, and is playing while it lasts.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -2036,6 +2036,7 @@ namespace UnityEngine
             if (pausedAt < 0)
             {
                 pausedAt = Time.time;
+                Console.WriteLine("[audio] paused " + clip?.name);
             }
         }
 
@@ -2045,6 +2046,7 @@ namespace UnityEngine
             {
                 startTime += Time.time - pausedAt;
                 pausedAt = -1;
+                Console.WriteLine("[audio] resumed " + clip?.name);
             }
         }
     }
