@@ -30,7 +30,6 @@ public class myAdController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        PlayerPrefs.DeleteAll();
     }
 
     // Update is called once per frame

@@ -25,11 +25,13 @@ public class CoinTests
 
     static string Saved() => Misc.AesDecrypt(File.ReadAllText(DataManager.Instance.UserDataPath));
 
-    static void OpenSignPanel()
+    /// <summary>The next launch of the same player a day after the last sign-in, with the sign-day count saved.</summary>
+    static void NextDay(int signDays)
     {
-        Game.Find("Canvas/SignPanel").SetActive(false);
-        Game.Find("Canvas/SignPanel").SetActive(true);
-        Game.Run("wait 0.5");
+        Game.Player.SignDays = signDays;
+        DataManager.Instance.SaveObjectToCipherText(Game.Player, DataManager.Instance.UserDataPath);
+        PlayerPrefs.SetString("SignDate", DateTime.Now.AddDays(-1).ToShortDateString());
+        Game.Launch(false);
     }
 
     static void Draw()
@@ -43,7 +45,8 @@ public class CoinTests
     public void SignInGivesTodaysRewardAndMarksTheSlot()
     {
         Start();
-        OpenSignPanel();
+        Game.Launch(false);
+        Assert.True(Game.Find("Canvas/SignPanel").activeSelf);
         Assert.Equal("be_signing", Sprite(Sign + "Day0/Status"));
         Assert.Equal("will_be_signed", Sprite(Sign + "Day1/Status"));
 
@@ -54,39 +57,37 @@ public class CoinTests
         Assert.Equal("has_signed", Sprite(Sign + "Day0/Status"));
         Assert.Null(Game.Find("Canvas/SignPanel/GetCoinPopupBox(Clone)"));
         Assert.Empty(Engine.Errors);
+
+        // The same day the next launch shows no sign-in panel.
+        Game.Launch(false);
+        Assert.False(Game.Find("Canvas/SignPanel").activeSelf);
+        Assert.Equal(15, Game.Player.GachaCoin);
     }
 
     [Fact]
     public void SignInPaintsTheSlotsAndRollsTheRoundOver()
     {
         Start();
-        Game.Player.SignDays = 4;
-        PlayerPrefs.SetString("SignDate", DateTime.Now.AddDays(-1).ToShortDateString());
-        Assert.False(GameManager.Instance.HasSigned);
-        OpenSignPanel();
+        NextDay(4);
+        Assert.True(Game.Find("Canvas/SignPanel").activeSelf);
         Assert.Equal("has_signed", Sprite(Sign + "Day3/Status"));
         Assert.Equal("be_signing", Sprite(Sign + "Day4/Status"));
         Assert.Equal("will_be_signed", Sprite(Sign + "Day5/Status"));
+        Assert.Null(Game.Get<Button>(Sign + "Day5/Status"));
 
         Game.Run("click " + Sign + "Day4/Status", "click Canvas/SignPanel/GetItemPopupBox(Clone)/ConfirmBtn");
         Assert.Contains("upper_b", DataManager.Instance.DataUnlocked.UnlockedVideoItemList);
         Assert.True(GameManager.Instance.HasSigned);
-        OpenSignPanel();
         Assert.Equal("has_signed", Sprite(Sign + "Day4/Status"));
-        Assert.Equal("will_be_signed", Sprite(Sign + "Day5/Status"));
-        Assert.Null(Game.Get<Button>(Sign + "Day5/Status"));
 
-        // Day 15 completes the round: every slot signed, no slot to tap.
-        Game.Player.SignDays = 14;
-        PlayerPrefs.SetString("SignDate", DateTime.Now.AddDays(-1).ToShortDateString());
-        OpenSignPanel();
+        // Day 15 completes the round: the next day shows no sign-in panel.
+        NextDay(14);
         Game.Run("click " + Sign + "Day14/Status", "click Canvas/SignPanel/GetItemPopupBox(Clone)/ConfirmBtn");
         Assert.Equal(0, Game.Player.SignDays);
         Assert.Equal(1, Game.Player.SignRound);
         Assert.True(GameManager.Instance.IsCompleteSign);
-        OpenSignPanel();
-        Assert.Equal("has_signed", Sprite(Sign + "Day0/Status"));
-        Assert.Null(Game.Get<Button>(Sign + "Day0/Status"));
+        NextDay(0);
+        Assert.False(Game.Find("Canvas/SignPanel").activeSelf);
 
         // Reading IsCompleteSign rolls a count of 15 over too.
         Game.Player.SignDays = 15;
@@ -229,12 +230,12 @@ public class CoinTests
         }
     }
 
-    /// <summary>Shortens the gift timer and runs frames until GiftManager has stopped it.</summary>
+    /// <summary>Shortens the gift timer that GiftManager started and runs frames until it has stopped it.</summary>
     static GameObject WaitForGift()
     {
         var timer = GiftManager.Instance.SpawnTimer;
+        Assert.True(timer.Enabled);
         timer.Interval = 50;
-        timer.Start();
         for (int i = 0; i < 200 && timer.Enabled; i++)
         {
             Thread.Sleep(20);
@@ -262,13 +263,14 @@ public class CoinTests
     {
         Game.Launch();
         Assert.Null(WaitForGift());
-        Game.Run("wait 1", "click Canvas/GuidePanel");
-        Game.Find("Canvas/SignPanel").SetActive(true);
+        Game.Launch(false);
+        Assert.True(Game.Find("Canvas/SignPanel").activeSelf);
         Assert.Null(WaitForGift());
-        Game.Find("Canvas/SignPanel").SetActive(false);
+        Game.Run("click " + Sign + "Day0/Status", "click Canvas/SignPanel/GetCoinPopupBox(Clone)/ConfirmBtn");
+        Game.Launch(false);
         UIController.Instance.IsFullScreenMode = true;
         Assert.Null(WaitForGift());
-        UIController.Instance.IsFullScreenMode = false;
+        Game.Launch(false);
         Assert.NotNull(WaitForGift());
     }
 

@@ -56,10 +56,7 @@ public class LaunchTests
         Game.Run("wait 1", "click Canvas/GuidePanel");
         Assert.False(Game.Find("Canvas/GuidePanel").activeSelf);
 
-        // The Start scene's wipe of PlayerPrefs has run; what the last launch kept is put back.
-        Game.Open(newPlayer: false);
-        PlayerPrefs.SetInt("NextRun", 1);
-        Game.Run("click Canvas/StartBtn", "wait 0.5");
+        Game.Launch(newPlayer: false);
         Assert.False(Game.Find("Canvas/GuidePanel").activeSelf);
         Assert.True(Game.Find("Canvas/SignPanel").activeSelf);
     }

@@ -94,10 +94,16 @@ public class PanelTests
                 opened.Add(cancel);
                 Game.Run("click Canvas/CommentPanel/Box/LeaveCommentBtn");
             }
+            if (cancel == 3)
+            {
+                // The counter carries over a relaunch.
+                Game.Launch(false);
+            }
         }
         Assert.Equal(new[] { 1, 6, 12 }, opened);
         Assert.Equal(0, PlayerPrefs.GetInt("CommentPanelCounter"));
-        Assert.Equal(3, Count(OpenStore));
+        // The output restarts with the relaunch: the leave-comments of cancels 6 and 12.
+        Assert.Equal(2, Count(OpenStore));
     }
 
     [Fact]
