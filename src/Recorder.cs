@@ -17,8 +17,7 @@ public class Recorder : MonoBehaviour
     private void Start()
     {
         CurrentLump = Resources.Load<ColorLump>("ColorLumps/Skin/a");
-        // Needs BodyController.Instance to be ready when Start runs. A copy, so dyeing this eye
-        // leaves the initial template's eye as it is.
+        // Needs BodyController.Instance to be ready when Start runs.
         LastEye = BodyController.Instance.InitialTemplate.Eye.Clone() as EyeModel;
 
         // These four categories start recorded at index 0, so TryGetRecord finds them before any

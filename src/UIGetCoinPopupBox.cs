@@ -1,7 +1,7 @@
 /*
  * Sign-in reward popup for coins, spawned as a child of the sign-in panel, which sets SignItem.
  * Confirm adds the item's Value to the coins, refreshes the coin displays, signs in today's slot
- * (SignDays before SignIn raises it), saves the user and closes.
+ * (SignDays before SignIn raises it) and closes.
  */
 using UnityEngine;
 
@@ -24,7 +24,6 @@ public class UIGetCoinPopupBox : MonoBehaviour
         DataManager.Instance.DataUser.GachaCoin += SignItem.Value;
         EconomyManager.RefreshAllCoin();
         signinPanel.SignIn(DataManager.Instance.DataUser.SignDays);
-        DataManager.Instance.SaveObjectToCipherText(DataManager.Instance.DataUser, DataManager.Instance.UserDataPath);
 
         Destroy(gameObject);
     }

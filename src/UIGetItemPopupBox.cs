@@ -1,7 +1,7 @@
 /*
  * Sign-in reward popup for a prop, spawned as a child of the sign-in panel, which sets SignItem.
  * Confirm unlocks the prop by SignItem.Name (the menus match unlocks by id or name), signs in
- * today's slot (SignDays before SignIn raises it), saves the user and closes.
+ * today's slot (SignDays before SignIn raises it) and closes.
  */
 using UnityEngine;
 
@@ -23,7 +23,6 @@ public class UIGetItemPopupBox : MonoBehaviour
 
         DataManager.Instance.UnlockItem(SignItem.Name, null);
         signinPanel.SignIn(DataManager.Instance.DataUser.SignDays);
-        DataManager.Instance.SaveObjectToCipherText(DataManager.Instance.DataUser, DataManager.Instance.UserDataPath);
 
         Destroy(gameObject);
     }

@@ -204,6 +204,7 @@ public class CoinTests
             Game.Run("click Canvas/RightDownBtns/StoreBtn", "wait 0.5", "click " + Store + "ItemCoin/Item0", "wait 0.1");
             Assert.Equal(10, Game.Player.GachaCoin);
             Assert.NotNull(Game.Find("Canvas/Coin(Clone)"));
+            Assert.True(Game.Printed("[umeng] pay cash=0.99 source=GooglePay coin=100"));
             Game.Run("wait 1.5");
             Assert.Equal(110, Game.Player.GachaCoin);
             Assert.Contains("\"GachaCoin\":110", Saved());

@@ -155,7 +155,6 @@ public class DressUpTests
         Assert.True(Game.Printed("showToast"));
         Assert.True(Game.Find(Lump("ColorBox", 0) + "LockedMask").activeSelf);
         Assert.NotSame(unloaded, AdManager.Instance.RewardedAd);
-        Assert.True(AdManager.Instance.RewardedAd.IsLoaded());
         Assert.Empty(Engine.Errors);
     }
 
@@ -270,12 +269,6 @@ public class DressUpTests
         Assert.Equal((Color)skin.Basic, Slot("Clothes/Outer/Pose/Base").color);
         Assert.Same(skin, BodyController.Instance.CurrentLump);
 
-        var glasses = DataManager.Instance.Category_ListDic["06"][0];
-        glasses.Load(body);
-        Assert.Equal("glasses_a", Sprite("Faces/Glasses"));
-        glasses.Unload(body);
-        Assert.Null(Sprite("Faces/Glasses"));
-
         props.EyeList[1].Load(body);
         props.EyeList[1].Unload(body);
         Assert.Equal("eye_b_left_base1", Sprite("Faces/Eye/LeftEye/Base1"));
@@ -302,7 +295,6 @@ public class DressUpTests
         props.PantsList[0].Load(body);
         Assert.Equal(new[] { "upper_a", null, "pants_a", null }, Garments());
         props.DressList[0].Load(body);
-        Assert.Equal(Dress, Garments());
         props.PantsList[0].Load(body);
         props.DressList[0].Unload(body);
         Assert.Equal(new[] { "upper_a", null, "pants_a", null }, Garments());

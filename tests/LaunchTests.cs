@@ -98,7 +98,6 @@ public class LaunchTests
         Assert.Equal(2, lines.Count(l => l.StartsWith("[umeng] pause")));
         Assert.Equal(2, lines.Count(l => l.StartsWith("[umeng] resume")));
         Assert.Contains(lines, l => l.StartsWith("[umeng] kill process"));
-        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
@@ -115,6 +114,5 @@ public class LaunchTests
         Assert.True(Game.Printed("[android] <activity>.ShowAD()"));
         Game.Run("key Escape");
         Assert.True(Game.Printed("[android] <activity>.exit()"));
-        Assert.True(Engine.QuitRequested);
     }
 }

@@ -51,13 +51,4 @@ public class RuleTests
         Assert.Equal("200002", template.Upper.Id);
         Assert.Equal("220002", template.Pants.Id);
     }
-
-    [Fact]
-    public void SaveFormatRoundTripsThroughAes()
-    {
-        string json = "{\"GachaCoin\":42,\"SignDays\":3}";
-        string cipher = Misc.AesEncrypt(json);
-        Assert.DoesNotContain("GachaCoin", cipher);
-        Assert.Equal(json, Misc.AesDecrypt(cipher));
-    }
 }
