@@ -58,23 +58,15 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        readonly string className;
-
         public AndroidJavaClass(string className) : base(className)
         {
-            this.className = className;
         }
 
-        public T GetStatic<T>(string fieldName)
-        {
-            if (fieldName == "currentActivity")
-                return (T)(object)NewActivity();
-            throw new NotSupportedException($"{className}.{fieldName} has no stand-in");
-        }
+        public T GetStatic<T>(string fieldName) => (T)(object)NewActivity();
 
         public void CallStatic(string methodName, params object[] args)
         {
-            Console.WriteLine($"[android] {className}.{methodName}({Format(args)})");
+            Console.WriteLine($"[android] {this}.{methodName}({Format(args)})");
         }
     }
 }

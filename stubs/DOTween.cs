@@ -8,7 +8,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         OutQuad,
         InBack,
         OutBack,
@@ -51,10 +50,9 @@ namespace DG.Tweening
             const float c1 = 1.70158f, c3 = c1 + 1f;
             switch (ease)
             {
-                case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
                 case Ease.InBack: return c3 * t * t * t - c1 * t * t;
                 case Ease.OutBack: return 1f + c3 * (t - 1f) * (t - 1f) * (t - 1f) + c1 * (t - 1f) * (t - 1f);
-                default: return t;
+                default: return 1f - (1f - t) * (1f - t);
             }
         }
 
@@ -139,7 +137,6 @@ namespace DG.Tweening
         public Vector3 StartValue;
         public Vector3 EndValue;
         public float duration;
-        public Ease easeType = Ease.OutQuad;
 
         float position;   // seconds into the tween, 0..duration
         int direction;    // +1 forward, -1 backwards
@@ -161,7 +158,7 @@ namespace DG.Tweening
             if (this == null) return false;
             position = System.Math.Clamp(position + direction * dt, 0f, duration);
             float t = duration > 0 ? position / duration : (direction > 0 ? 1f : 0f);
-            transform.localPosition = TweenRunner.Lerp(StartValue, EndValue, TweenRunner.Evaluate(easeType, t));
+            transform.localPosition = TweenRunner.Lerp(StartValue, EndValue, TweenRunner.Evaluate(Ease.OutQuad, t));
             return direction > 0 ? position < duration : position > 0f;
         }
     }

@@ -19,9 +19,6 @@ public class EasyTouch
 {
     public enum GestureType
     {
-        None,
-        Pinch,
-        Twist,
     }
 
     public static event Action<Gesture> On_PinchIn;

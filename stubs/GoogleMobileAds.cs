@@ -39,18 +39,15 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message { get; set; }
     }
 
     public class AdErrorEventArgs : EventArgs
     {
-        public string Message { get; set; }
+        public string Message { get; }
     }
 
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class BannerView
@@ -70,7 +67,6 @@ namespace GoogleMobileAds.Api
         }
     }
 
-#pragma warning disable CS0067 // loads never fail here
     public class InterstitialAd
     {
         readonly string adUnitId;
@@ -150,10 +146,9 @@ namespace GoogleMobileAds.Api
             Engine.Post(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
-                OnUserEarnedReward?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                OnUserEarnedReward?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
     }
-#pragma warning restore CS0067
 }

@@ -75,7 +75,7 @@ namespace UnityEngine
         {
             pointer.delta = Vector2.zero;
             pointer.position = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            Input.Press(pointer.position);
+            Input.Press();
             EventSystem.current.currentSelectedGameObject = target;
             pressed = target;
             Execute<IPointerDownHandler>(target, h => h.OnPointerDown(pointer));
@@ -107,7 +107,6 @@ namespace UnityEngine
         {
             pointer.delta = new Vector2(dx, dy);
             pointer.position += pointer.delta;
-            Input.mousePosition = pointer.position;
             Execute<IDragHandler>(pressed ?? target, h => h.OnDrag(pointer));
             Step();
         }
@@ -134,18 +133,13 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour
-    {
-        public Color color = Color.white;
-    }
-
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         [SerializeField]
         string m_Text = "";

@@ -251,10 +251,10 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Start, Update, coroutines, stand-ins, then the destroy queue.</summary>
-        public static void Step(float deltaTime = 1f / 30f)
+        public static void Step()
         {
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.deltaTime = 1f / 30f;
+            Time.time += Time.deltaTime;
             Time.frameCount++;
             // Input that the host delivered between frames belongs to the frame before: what it
             // destroyed is gone before this frame's scripts and coroutines run.
@@ -299,15 +299,6 @@ namespace UnityEngine
                 sceneOperation.isDone = true;
             }
             Input.EndFrame();
-        }
-
-        /// <summary>Runs frames for the given game time.</summary>
-        public static void Run(float seconds)
-        {
-            for (float t = 0; t < seconds && !QuitRequested; t += 1f / 30f)
-            {
-                Step();
-            }
         }
 
         internal static AsyncOperation RequestScene(string name)
@@ -374,11 +365,6 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is Transform)
-                {
-                    DestroyNow(c.gameObject);
-                    return;
-                }
                 DestroyComponent(c);
                 c.gameObject.components.Remove(c);
             }
@@ -508,11 +494,6 @@ namespace UnityEngine
             return (object)o != null && !o.destroyed;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, true);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Instantiate(original, parent, true);
@@ -543,11 +524,6 @@ namespace UnityEngine
             Engine.Destroy(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.Destroy(obj);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             Engine.DestroyNow(obj);
@@ -568,7 +544,7 @@ namespace UnityEngine
         {
             foreach (var root in Engine.Roots.ToArray())
             {
-                var found = root.transform.FindComponent(type, false);
+                var found = root.transform.FindComponent(type);
                 if (found != null)
                 {
                     return found;
@@ -683,7 +659,7 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields(from.GetType()))
             {
-                var value = Copy(f.GetValue(from), f.FieldType, map);
+                var value = Copy(f.GetValue(from), map);
                 if (value != Skip)
                 {
                     f.SetValue(to, value);
@@ -691,12 +667,8 @@ namespace UnityEngine
             }
         }
 
-        static object Copy(object value, Type declared, Dictionary<object, object> map)
+        static object Copy(object value, Dictionary<object, object> map)
         {
-            if (typeof(Delegate).IsAssignableFrom(declared))
-            {
-                return Skip;
-            }
             if (value == null)
             {
                 return null;
@@ -710,24 +682,12 @@ namespace UnityEngine
             {
                 return value;
             }
-            if (type.IsArray)
-            {
-                var source = (Array)value;
-                var result = Array.CreateInstance(type.GetElementType(), source.Length);
-                for (int i = 0; i < source.Length; i++)
-                {
-                    var item = Copy(source.GetValue(i), type.GetElementType(), map);
-                    result.SetValue(item == Skip ? null : item, i);
-                }
-                return result;
-            }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                var itemType = type.GetGenericArguments()[0];
                 var result = (IList)Activator.CreateInstance(type);
                 foreach (var item in (IList)value)
                 {
-                    var copied = Copy(item, itemType, map);
+                    var copied = Copy(item, map);
                     if (copied != Skip)
                     {
                         result.Add(copied);
@@ -752,8 +712,6 @@ namespace UnityEngine
         internal bool dontDestroy;
         internal bool activeSelf0 = true;
         Transform t;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, false) { }
 
@@ -846,16 +804,6 @@ namespace UnityEngine
             return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return transform.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return transform.GetComponentsInChildren<T>();
-        }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (var c in components.ToArray())
@@ -897,7 +845,6 @@ namespace UnityEngine
         public override string name
         {
             get { return owner.name; }
-            set { owner.name = value; }
         }
 
         public T GetComponent<T>()
@@ -905,39 +852,11 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return transform.FindComponent(typeof(T), false) is T found ? found : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
             transform.CollectComponents(list);
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            owner.SendMessage(methodName, value);
         }
 
         public void SendMessageUpwards(string methodName, object value = null)
@@ -996,14 +915,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Engine.Coroutines.Where(c => c.routine == routine))
-            {
-                co.done = true;
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in Engine.Coroutines.Where(c => c.owner == this))
@@ -1046,8 +957,6 @@ namespace UnityEngine
                     return Time.time >= resumeTime - 1e-4f;
                 case AsyncOperation op:
                     return op.isDone;
-                case Coroutine co:
-                    return co.done;
                 default:
                     return Time.frameCount >= resumeFrame;
             }
@@ -1088,8 +997,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-
-        public float progress => isDone ? 1f : 0f;
     }
 
     public class Transform : Component, IEnumerable
@@ -1108,7 +1015,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value, true); }
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -1177,12 +1083,6 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (name.Contains("/"))
-            {
-                int slash = name.IndexOf('/');
-                var found = this.name == name.Substring(0, slash) ? Find(name.Substring(slash + 1)) : null;
-                return found != null && found.gameObject.activeInHierarchy ? found : null;
-            }
             if (this.name == name)
             {
                 return this;
@@ -1198,9 +1098,9 @@ namespace UnityEngine
             return null;
         }
 
-        internal Component FindComponent(Type type, bool includeInactive)
+        internal Component FindComponent(Type type)
         {
-            if (!includeInactive && !gameObject.activeInHierarchy)
+            if (!gameObject.activeInHierarchy)
             {
                 return null;
             }
@@ -1211,7 +1111,7 @@ namespace UnityEngine
             }
             foreach (var child in children)
             {
-                found = child.FindComponent(type, includeInactive);
+                found = child.FindComponent(type);
                 if (found != null)
                 {
                     return found;
@@ -1265,11 +1165,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public Vector3 localPosition
         {
             get { return m_LocalPosition; }
@@ -1285,7 +1180,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return m_LocalEulerAngles; }
-            set { m_LocalEulerAngles = value; }
         }
 
         public Vector3 eulerAngles => parentTransform == null ? m_LocalEulerAngles : parentTransform.eulerAngles + m_LocalEulerAngles;
@@ -1348,7 +1242,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot;
 
         public Vector2 anchoredPosition
         {
@@ -1403,23 +1297,14 @@ namespace UnityEngine
         }
 
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static Vector2 up => new Vector2(0, 1);
         public static Vector2 down => new Vector2(0, -1);
-
-        public float magnitude => Mathf.Sqrt(x * x + y * y);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -1438,16 +1323,12 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
-        public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
 
         public float magnitude => Mathf.Sqrt(x * x + y * y + z * z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -1455,7 +1336,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -1494,7 +1374,6 @@ namespace UnityEngine
 
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
-        public static Color clear => new Color(0, 0, 0, 0);
 
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
@@ -1546,17 +1425,13 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Round(float f) => (float)Math.Round(f);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
         public static float Clamp01(float value) => Clamp(value, 0, 1);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
     public static class Random
@@ -1582,16 +1457,6 @@ namespace UnityEngine
         {
             Console.WriteLine(message);
         }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine(message);
-        }
-
-        public static void LogError(object message)
-        {
-            Console.WriteLine("[error] " + message);
-        }
     }
 
     public static class Screen
@@ -1600,9 +1465,9 @@ namespace UnityEngine
         public static int height => 1920;
     }
 
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, LinuxPlayer, IPhonePlayer, Android }
+    public enum RuntimePlatform { IPhonePlayer, Android }
 
-    public enum SystemLanguage { ChineseSimplified, ChineseTraditional, English, Japanese, Korean, Unknown }
+    public enum SystemLanguage { ChineseSimplified, English, Japanese, Unknown }
 
     public static class Application
     {
@@ -1759,7 +1624,7 @@ namespace UnityEngine
                 }
                 return null;
             }
-            if (type == typeof(Sprite) || type == typeof(Texture2D))
+            if (type == typeof(Sprite))
             {
                 if (!File.Exists(file + ".png"))
                 {
@@ -1767,10 +1632,6 @@ namespace UnityEngine
                 }
                 var texture = new Texture2D(2, 2);
                 texture.LoadImage(File.ReadAllBytes(file + ".png"));
-                if (type == typeof(Texture2D))
-                {
-                    return texture;
-                }
                 return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && File.Exists(file + ".json"))
@@ -1794,30 +1655,13 @@ namespace UnityEngine
 
         static object FromJson(JsonElement e, Type type)
         {
-            if (e.ValueKind == JsonValueKind.Null)
-            {
-                return null;
-            }
             if (type == typeof(string))
             {
                 return e.GetString();
             }
-            if (type == typeof(int))
+            if (type == typeof(Color32))
             {
-                return e.GetInt32();
-            }
-            if (type == typeof(float))
-            {
-                return e.GetSingle();
-            }
-            if (type == typeof(bool))
-            {
-                return e.GetBoolean();
-            }
-            if (type == typeof(Color32) || type == typeof(Color))
-            {
-                var c = new Color32(Byte(e, "r"), Byte(e, "g"), Byte(e, "b"), Byte(e, "a"));
-                return type == typeof(Color) ? (object)(Color)c : c;
+                return new Color32(Byte(e, "r"), Byte(e, "g"), Byte(e, "b"), Byte(e, "a"));
             }
             if (type.IsArray)
             {
@@ -1838,7 +1682,7 @@ namespace UnityEngine
 
         static byte Byte(JsonElement e, string name)
         {
-            return e.TryGetProperty(name, out var v) ? v.GetByte() : (byte)255;
+            return e.GetProperty(name).GetByte();
         }
 
         public static AsyncOperation UnloadUnusedAssets()
@@ -1855,8 +1699,6 @@ namespace UnityEngine
         }
 
         public string text { get; }
-
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
     }
 
     public class ScriptableObject : Object
@@ -1872,7 +1714,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture : Object
     {
@@ -1891,11 +1733,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Pixels are kept as RGBA bytes; nothing draws into them.</summary>
+    /// <summary>Nothing draws into it: its RGBA pixels are all zero.</summary>
     public class Texture2D : Texture
     {
-        byte[] pixels;
-
         public Texture2D(int width, int height)
         {
             Resize(width, height);
@@ -1907,13 +1747,11 @@ namespace UnityEngine
         {
             width = w;
             height = h;
-            pixels = new byte[w * h * 4];
         }
 
         /// <summary>Copies from the active render texture, which the stand-in never draws on.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            Array.Clear(pixels, 0, pixels.Length);
         }
 
         public void Apply() { }
@@ -1940,7 +1778,7 @@ namespace UnityEngine
             for (int y = 0; y < height; y++)
             {
                 raw.WriteByte(0);
-                raw.Write(pixels, y * width * 4, width * 4);
+                raw.Write(new byte[width * 4], 0, width * 4);
             }
             var packed = new MemoryStream();
             using (var z = new ZLibStream(packed, CompressionLevel.Optimal, true))
@@ -1993,12 +1831,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 
@@ -2090,11 +1927,6 @@ namespace UnityEngine
             }
         }
 
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out var v) && v;
-        }
-
         internal static void Tick()
         {
             All.RemoveAll(a => a.destroyed);
@@ -2166,8 +1998,7 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            var path = url.StartsWith("file://") ? url.Substring(7) : url;
-            bytes = File.ReadAllBytes(path);
+            bytes = File.ReadAllBytes(url);
         }
 
         public bool isDone => true;
@@ -2183,10 +2014,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
     }
 
     /// <summary>Input state that the host sets; the per-frame flags last one frame.</summary>
@@ -2195,12 +2023,9 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static bool mouseHeld;
         static bool mouseDown;
-        static bool mouseUp;
         static Touch[] touchArray = new Touch[0];
 
         public static bool multiTouchEnabled { get; set; } = true;
-
-        public static Vector3 mousePosition { get; internal set; } = new Vector3(Screen.width / 2f, Screen.height / 2f);
 
         public static bool anyKey => mouseHeld || keysDown.Count > 0 || touchArray.Length > 0;
 
@@ -2208,19 +2033,12 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-
         public static int touchCount => touchArray.Length;
-
-        public static Touch[] touches => touchArray.ToArray();
 
         public static Touch GetTouch(int index) => touchArray[index];
 
-        internal static void Press(Vector2 position)
+        internal static void Press()
         {
-            mousePosition = position;
             mouseHeld = true;
             mouseDown = true;
         }
@@ -2228,7 +2046,6 @@ namespace UnityEngine
         internal static void Release()
         {
             mouseHeld = false;
-            mouseUp = true;
         }
 
         internal static void Key(KeyCode key)
@@ -2239,21 +2056,13 @@ namespace UnityEngine
         /// <summary>The fingers on the screen now; none lifts them.</summary>
         public static void SetTouches(params Vector2[] positions)
         {
-            var old = touchArray;
-            touchArray = positions.Select((p, i) => new Touch
-            {
-                fingerId = i,
-                position = p,
-                deltaPosition = i < old.Length ? p - old[i].position : Vector2.zero,
-                phase = i < old.Length ? TouchPhase.Moved : TouchPhase.Began
-            }).ToArray();
+            touchArray = positions.Select(p => new Touch { position = p }).ToArray();
         }
 
         internal static void EndFrame()
         {
             keysDown.Clear();
             mouseDown = false;
-            mouseUp = false;
         }
 
         internal static void Clear()
@@ -2283,11 +2092,6 @@ namespace UnityEngine.SceneManagement
         {
             return Engine.RequestScene(sceneName);
         }
-
-        public static void LoadScene(string sceneName)
-        {
-            Engine.RequestScene(sceneName);
-        }
     }
 }
 
@@ -2305,7 +2109,6 @@ namespace UnityEngine.Events
         public string methodName;
         public bool hasArgument;
         public int intArgument;
-        public string stringArgument;
     }
 
     [Serializable]
@@ -2316,15 +2119,14 @@ namespace UnityEngine.Events
         [NonSerialized]
         protected List<Delegate> calls = new List<Delegate>();
 
-        protected void AddPersistent(Delegate call, bool hasArgument, int intArgument, string stringArgument)
+        protected void AddPersistent(Delegate call, bool hasArgument, int intArgument)
         {
             m_PersistentCalls.Add(new PersistentCall
             {
                 target = (Object)call.Target,
                 methodName = call.Method.Name,
                 hasArgument = hasArgument,
-                intArgument = intArgument,
-                stringArgument = stringArgument
+                intArgument = intArgument
             });
         }
 
@@ -2343,7 +2145,7 @@ namespace UnityEngine.Events
                 if (call.hasArgument)
                 {
                     var type = method.GetParameters()[0].ParameterType;
-                    values = new object[] { type == typeof(string) ? call.stringArgument : type == typeof(bool) ? call.intArgument != 0 : (object)call.intArgument };
+                    values = new object[] { type == typeof(bool) ? call.intArgument != 0 : (object)call.intArgument };
                 }
                 try
                 {
@@ -2361,26 +2163,19 @@ namespace UnityEngine.Events
         }
 
         protected abstract void Call(Delegate call);
-
-        public void RemoveAllListeners()
-        {
-            calls.Clear();
-        }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() => InvokeAll();
         protected override void Call(Delegate call) => ((UnityAction)call)();
 
         /// <summary>What the inspector sets: a method of a scene object, with an optional argument.</summary>
-        public void AddPersistentListener(UnityAction call) => AddPersistent(call, false, 0, null);
-        public void AddPersistentListener(UnityAction<int> call, int argument) => AddPersistent(call, true, argument, null);
-        public void AddPersistentListener(UnityAction<string> call, string argument) => AddPersistent(call, true, 0, argument);
-        public void AddPersistentListener(UnityAction<bool> call, bool argument) => AddPersistent(call, true, argument ? 1 : 0, null);
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call, false, 0);
+        public void AddPersistentListener(UnityAction<int> call, int argument) => AddPersistent(call, true, argument);
+        public void AddPersistentListener(UnityAction<bool> call, bool argument) => AddPersistent(call, true, argument ? 1 : 0);
     }
 
     [Serializable]
@@ -2388,8 +2183,6 @@ namespace UnityEngine.Events
     {
         T0 arg0;
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void AddPersistentListener(UnityAction<T0> call) => AddPersistent(call, false, 0, null);
 
         public void Invoke(T0 arg0)
         {
@@ -2405,8 +2198,6 @@ namespace UnityEngine.Events
     {
         T0 arg0;
         T1 arg1;
-        public void AddListener(UnityAction<T0, T1> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => calls.Remove(call);
 
         public void Invoke(T0 arg0, T1 arg1)
         {

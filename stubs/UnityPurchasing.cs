@@ -15,7 +15,6 @@ namespace UnityEngine.Purchasing
     {
         Consumable,
         NonConsumable,
-        Subscription,
     }
 
     public enum PayoutType
@@ -119,7 +118,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
     }
@@ -153,9 +151,8 @@ namespace UnityEngine.Purchasing
             using JsonDocument doc = JsonDocument.Parse(Resources.Load<TextAsset>("IAPProductCatalog").text);
             foreach (JsonElement item in doc.RootElement.GetProperty("products").EnumerateArray())
             {
-                PayoutDefinition payout = null;
-                if (item.TryGetProperty("payout", out JsonElement p))
-                    payout = new PayoutDefinition(Enum.Parse<PayoutType>(p.GetProperty("type").GetString()),
+                JsonElement p = item.GetProperty("payout");
+                var payout = new PayoutDefinition(Enum.Parse<PayoutType>(p.GetProperty("type").GetString()),
                                                   p.GetProperty("quantity").GetDouble());
                 var definition = new ProductDefinition(item.GetProperty("id").GetString(),
                                                        Enum.Parse<ProductType>(item.GetProperty("type").GetString()),
