@@ -318,7 +318,6 @@ public static class Scenes
 
         Btn("GachaBtn", rightBtns.transform).onClick.AddPersistentListener(gacha.gameObject.SetActive, true);
         Btn("StoreBtn", rightBtns.transform).onClick.AddPersistentListener(store.SetActive, true);
-        gacha.transform.Find("CoinBtn").GetComponent<Button>().onClick.AddPersistentListener(store.SetActive, true);
         Btn("SettingBtn", rightBtns.transform).onClick.AddPersistentListener(setting.SetActive, true);
 
         ui.FirMenu = firMenu;

@@ -366,6 +366,7 @@ public class BodyController : MonoBehaviour
             slot.Find("Base").GetComponent<SpriteRenderer>().color = transparency.Basic;
         if(slot.Find("Subline"))
             slot.Find("Subline").GetComponent<SpriteRenderer>().color = transparency.Line;
+        Destroy(transparency);
     }
 
     /// <summary>

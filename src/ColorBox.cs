@@ -112,7 +112,7 @@ public class ColorBox : MonoBehaviour
         Toggle toggle = Misc.GetActiveToggleFromGroup(group);
         if (colorLump != null && colorPath != null)
         {
-            if (toggle.transform.parent.GetSiblingIndex() < colorPath.Length)
+            if (colorPath.Any(l => l.Id == toggle.GetComponent<IdentityTag>().IdentityInfo.Id))
             {
                 ChangeColor(toggle);
             }
@@ -163,7 +163,7 @@ public class ColorBox : MonoBehaviour
 
     private void DyeColor(Toggle toggle)
     {
-        string resPath = dataItems.FirItems[UIController.Instance.FirIndex].SecItems[UIController.Instance.SecIndex].ColorLump[toggle.transform.parent.GetSiblingIndex() - offset].ResPath;
+        string resPath = colorLump.Where(l => l.Id == toggle.GetComponent<IdentityTag>().IdentityInfo.Id).SingleOrDefault().ResPath;
 
         ColorLump lump = Resources.Load<ColorLump>(resPath);
 
@@ -177,7 +177,7 @@ public class ColorBox : MonoBehaviour
 
     private void DyeEyeColor(Toggle toggle)
     {
-        string resPath = dataItems.FirItems[UIController.Instance.FirIndex].SecItems[UIController.Instance.SecIndex].ColorLump[toggle.transform.parent.GetSiblingIndex()].ResPath;
+        string resPath = colorLump.Where(l => l.Id == toggle.GetComponent<IdentityTag>().IdentityInfo.Id).SingleOrDefault().ResPath;
 
         EyeColorLump lump = Resources.Load<EyeColorLump>(resPath);
 

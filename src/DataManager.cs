@@ -124,7 +124,7 @@ public class DataManager : MonoBehaviour
         }
 
         // 用户数据
-        if (Directory.Exists(DataDir))
+        if (File.Exists(UserDataPath))
         {
             if (File.Exists(UserDataPath))
             {

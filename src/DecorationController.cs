@@ -44,7 +44,7 @@ public class DecorationController : MonoBehaviour
             }
         }
 
-        counter = 0;
+        counter = 1;
     }
 
     private Vector3 SpawnRandomPos()

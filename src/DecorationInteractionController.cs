@@ -39,6 +39,10 @@ public class DecorationInteractionController : InteractionController
         {
             UIController.Instance.InteractorId = 0;
         }
+        else
+        {
+            return;
+        }
 
         Locked = false;
         DeleteTriggerAnim.DOPlayBackwards();

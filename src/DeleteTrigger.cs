@@ -44,6 +44,11 @@ public class DeleteTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
         trashImage.localScale = Vector3.one;
 
+        if (TargetObject == null)
+        {
+            return;
+        }
+
         var interactionController = TargetObject.GetComponent<InteractionController>();
 
         if (interactionController != null && interactionController.Locked)

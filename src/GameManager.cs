@@ -17,8 +17,8 @@ public class GameManager : Singleton<GameManager>
             {
                 return false;
             }
-            // A missing SignDate defaults to now, giving 0 days and so true. Days counts whole
-            // days, so 23 hours after signing is still 0 and counts as signed.
+            // A missing SignDate defaults to now, giving 0 days and so true. SignDate holds the
+            // date alone, so days count from its midnight and the next calendar day gives 1.
             return (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("SignDate", DateTime.Now.ToString()))).Days <= 0 ? true : false;
         }
     }

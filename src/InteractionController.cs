@@ -71,6 +71,10 @@ public class InteractionController : MonoBehaviour,
         {
             UIController.Instance.InteractorId = 0;
         }
+        else
+        {
+            return;
+        }
 
         Locked = false;
 

@@ -66,7 +66,7 @@ public class LocialManager : Singleton<LocialManager>
 
             foreach (var content in contents)
             {
-                if (content == null || content.Contains("#"))
+                if (content == null || content.StartsWith("#"))
                 {
                     continue;
                 }

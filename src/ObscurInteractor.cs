@@ -19,6 +19,7 @@ public class ObscurInteractor : MonoBehaviour, IPointerClickHandler
 
     private void OnEnable()
     {
+        canInteract = false;
         StartCoroutine(InteractLingeringly());
     }
 

@@ -33,6 +33,8 @@ public class TemplateController : MonoBehaviour {
 		yield return null;
 		Texture2D Id = templateCameraController.CaptureCamera(templateCamera, templateCamera.pixelRect, index);
 		string path = string.Format("TemplateMask{0}/TemplateBody", index);
+		Destroy(CollectionMenu.Content.Find(path).GetComponent<Image>().sprite.texture);
+		Destroy(CollectionMenu.Content.Find(path).GetComponent<Image>().sprite);
 		CollectionMenu.Content.Find(path).GetComponent<Image>().sprite = Sprite.Create(Id, new Rect(0, 0, Id.width, Id.height), new Vector2(0.5f, 0.5f), 100);
 	}
 }

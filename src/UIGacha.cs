@@ -76,14 +76,15 @@ public class UIGacha : MonoBehaviour, IRefreshCoin
     Singleton<ResourcesManager>.Instance.IapPopupBox.GetComponent<UIIAPPopupBox>().OnInitialize.AddListener((Transform tran) => {
       tran.Find("ItemCoin").SetAsLastSibling();
     });
+    Singleton<ResourcesManager>.Instance.IapPopupBox.SetActive(true);
   }
 
   public void OnTouchBtnClick() {
-    myAdController._AdController.ShowAD();
-
     if (IsAniming) {
       return;
     }
+
+    myAdController._AdController.ShowAD();
 
     if (Singleton<GameManager>.Instance.IsFirstGachaTime) {
       PlayerPrefs.SetInt("NextGachaTime", 1);

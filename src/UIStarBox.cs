@@ -80,6 +80,9 @@ public class UIStarBox : MonoBehaviour
 
     void OpenMarket()
     {
-        JcManager.Instance.JcUtils.CallStatic("openGooglePlay", JcManager.Instance.U3dActivity);
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            JcManager.Instance.JcUtils.CallStatic("openGooglePlay", JcManager.Instance.U3dActivity);
+        }
     }
 }

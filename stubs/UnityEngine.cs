@@ -1833,9 +1833,11 @@ namespace UnityEngine
     {
         public Rect rect { get; private set; }
 
+        public Texture2D texture { get; private set; }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { rect = rect, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name, texture = texture };
         }
     }
 

@@ -26,6 +26,13 @@ public class DataTests
         Assert.Equal(37, Game.Player.GachaCoin);
         Assert.Contains("200002", DataManager.Instance.DataUnlocked.UnlockedVideoItemList);
         Assert.Empty(Engine.Errors);
+
+        // A lost user file, its folder still there, starts the player anew.
+        File.Delete(DataManager.Instance.UserDataPath);
+        Game.Launch(newPlayer: false);
+        Assert.Equal(10, Game.Player.GachaCoin);
+        Assert.True(File.Exists(DataManager.Instance.UserDataPath));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -342,6 +342,8 @@ public class DressUpTests
     public void ColourBoxPutsVariantsBeforeDyes()
     {
         Play();
+        // A gacha variant the player does not own is left out of the box, before the variant shown.
+        DataManager.Instance.DataLumps.LumpList.Add(new ColorRes { Id = "120001g", UnlockType = EUnlockType.Gacha, IconPath = "Icons/Lumps/200001a", ResPath = "Sprites/Lumps/200001a" });
         DataManager.Instance.DataLumps.LumpList.Add(new ColorRes { Id = "120001a", IconPath = "Icons/Lumps/200001a", ResPath = "Sprites/Lumps/200001a" });
         Open(1, 2);
         Game.Run("click " + Item(0));
