@@ -31,10 +31,10 @@ public class TemplateController : MonoBehaviour {
 
 	private IEnumerator DelayOneFrame(int index) {
 		yield return null;
-		Texture2D Id = templateCameraController.CaptureCamera(templateCamera, templateCamera.pixelRect, index);
+		Texture2D pic = templateCameraController.CaptureCamera(templateCamera, templateCamera.pixelRect, index);
 		string path = string.Format("TemplateMask{0}/TemplateBody", index);
 		Destroy(CollectionMenu.Content.Find(path).GetComponent<Image>().sprite.texture);
 		Destroy(CollectionMenu.Content.Find(path).GetComponent<Image>().sprite);
-		CollectionMenu.Content.Find(path).GetComponent<Image>().sprite = Sprite.Create(Id, new Rect(0, 0, Id.width, Id.height), new Vector2(0.5f, 0.5f), 100);
+		CollectionMenu.Content.Find(path).GetComponent<Image>().sprite = Sprite.Create(pic, new Rect(0, 0, pic.width, pic.height), new Vector2(0.5f, 0.5f), 100);
 	}
 }
