@@ -19,7 +19,7 @@ public class GameManager : Singleton<GameManager>
             }
             // A missing SignDate defaults to now, giving 0 days and so true. SignDate holds the
             // date alone, so days count from its midnight and the next calendar day gives 1.
-            return (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("SignDate", DateTime.Now.ToString()))).Days <= 0 ? true : false;
+            return (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("SignDate", DateTime.Now.ToString()))).Days <= 0;
         }
     }
 
@@ -34,19 +34,19 @@ public class GameManager : Singleton<GameManager>
                 DataManager.Instance.DataUser.SignDays = 0;
                 DataManager.Instance.DataUser.SignRound++;    // 现在改为单轮次
             }
-            return DataManager.Instance.DataUser.SignRound > 0 ? true : false;
+            return DataManager.Instance.DataUser.SignRound > 0;
         }
     }
 
     public bool IsFirstScreenshot
     {
-        get { return PlayerPrefs.GetInt("NextScreenshot", 0) == 0 ? true : false; }
+        get { return PlayerPrefs.GetInt("NextScreenshot", 0) == 0; }
 
     }
 
     public bool IsFirstGachaTime
     {
-        get { return PlayerPrefs.GetInt("NextGachaTime", 0) == 0 ? true : false; }
+        get { return PlayerPrefs.GetInt("NextGachaTime", 0) == 0; }
     }
 
     public bool IsFirstRun
@@ -60,7 +60,7 @@ public class GameManager : Singleton<GameManager>
 
     public bool IsFirstUIGameCoinGift
     {
-        get { return PlayerPrefs.GetInt("NextUIGameCoinGift", 0) == 0 ? true : false; }
+        get { return PlayerPrefs.GetInt("NextUIGameCoinGift", 0) == 0; }
     }
 
     public bool CanDisplayGift
@@ -69,9 +69,7 @@ public class GameManager : Singleton<GameManager>
         {
             return !UIController.Instance.IsFullScreenMode
                 && !UIController.Instance.SignPanel.activeSelf
-                && !UIController.Instance.GuidePanel.activeSelf
-                ? true
-                : false;
+                && !UIController.Instance.GuidePanel.activeSelf;
         }
     }
 }
