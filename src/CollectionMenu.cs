@@ -18,7 +18,7 @@ public class CollectionMenu : MonoBehaviour
         for (int i = 0; i < DataManager.Instance.DataTemplateLibrary.TemplateList.Count; i++)
         {
             Texture2D pic = new Texture2D(2, 2, TextureFormat.RGB24, false);
-            pic.LoadImage(File.ReadAllBytes(Application.persistentDataPath + "/TemplatePics/TemplatePic" + i + ".png"));
+            pic.LoadImage(File.ReadAllBytes(DataManager.Instance.PicDir + "/TemplatePic" + i + ".png"));
             string path = string.Format("TemplateMask{0}/TemplateBody", i);
             Content.Find(path).GetComponent<Image>().sprite = Sprite.Create(pic, new Rect(0, 0, pic.width, pic.height), new Vector2(0.5f, 0.5f), 100);
         }

@@ -126,11 +126,8 @@ public class DataManager : MonoBehaviour
         // 用户数据
         if (File.Exists(UserDataPath))
         {
-            if (File.Exists(UserDataPath))
-            {
-                string cipherText = File.ReadAllText(UserDataPath);
-                DataUser = JsonMapper.ToObject<User>(Misc.AesDecrypt(cipherText));
-            }
+            string cipherText = File.ReadAllText(UserDataPath);
+            DataUser = JsonMapper.ToObject<User>(Misc.AesDecrypt(cipherText));
         }
         else
         {
@@ -240,7 +237,7 @@ public class DataManager : MonoBehaviour
 
     public void SaveTemplateLibrary()
     {
-        File.WriteAllText(Application.persistentDataPath + "/TemplateLibrary.json", JsonMapper.ToJson(DataTemplateLibrary));
+        File.WriteAllText(TemplateLibraryPath, JsonMapper.ToJson(DataTemplateLibrary));
     }
 
     public void SaveLateTemplate(Template template)
