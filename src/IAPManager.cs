@@ -58,7 +58,7 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener {
         {
             if (item.productId == e.purchasedProduct.definition.id)
             {
-                result = item.ProcessPurchase(e);
+                item.ProcessPurchase(e);
             }
         }
         GetComponent<IAPRestorer>().OnRestore(e.purchasedProduct);

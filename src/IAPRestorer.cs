@@ -25,7 +25,7 @@ public class IAPRestorer : MonoBehaviour {
             PropPack[] packs = DataHandler.HandlePropPack(product.definition.id);
             foreach (var pack in packs)
             {
-                int count = DataManager.Instance.DataUser.OwnedPropList.Where((PropRecord l) => { return l.Id == pack.Id; }).Count();
+                int count = DataManager.Instance.DataUser.OwnedPropList.Where(l => l.Id == pack.Id).Count();
                 if (count <= 0)
                 {
                     print("Add prop of pack: " + pack.Id);

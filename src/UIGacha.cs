@@ -32,7 +32,6 @@ public class UIGacha : MonoBehaviour, IRefreshCoin
   void OnEnable() {
     IsAniming = false;
     Input.multiTouchEnabled = false;
-    DataManager.Instance.DataUser.TransactionHistory.Contains("00000");
     RefreshData();
     if (Singleton<GameManager>.Instance.IsFirstGachaTime) {
       IsTimerFree = true;
