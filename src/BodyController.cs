@@ -395,9 +395,9 @@ public class BodyController : MonoBehaviour
         {
             // The skin colour is copied to Clothes/Outer/Pose, found two levels above the Skin
             // slot, so the pose part matches the body.
-            Transform temp = slot.parent.parent.Find("Clothes/Outer/Pose");
-            temp.Find("Base").GetComponent<SpriteRenderer>().color = lump.Basic;
-            temp.Find("Subline").GetComponent<SpriteRenderer>().color = lump.Line;
+            Transform pose = slot.parent.parent.Find("Clothes/Outer/Pose");
+            pose.Find("Base").GetComponent<SpriteRenderer>().color = lump.Basic;
+            pose.Find("Subline").GetComponent<SpriteRenderer>().color = lump.Line;
         }
         else if (slot.name == "Bangs" || slot.name == "Other")
         {

@@ -91,9 +91,9 @@ public class SecMenu : MonoBehaviour
         yield return null;
         ThirMenu thirMenu = ChildMenu.GetComponent<ThirMenu>();
         // 当次道具子菜单索引字符串
-        string numStr = UIController.Instance.FirIndex + "" + UIController.Instance.SecIndex;
+        string category = UIController.Instance.FirIndex + "" + UIController.Instance.SecIndex;
 
-        propArray = Streategy.SelectPropArray(numStr);
+        propArray = Streategy.SelectPropArray(category);
 
         // 获取装扮本地数据
         PropData[] data = DataHandler.HandleUserData(propArray[0].Category);
@@ -126,7 +126,7 @@ public class SecMenu : MonoBehaviour
             for (int j = 0; j < propArray.Length; j++)
             {
                 var thirItem = Instantiate(ThirItemBtn, ChildMenu, false);
-                var coinBtnModel = thirItem.transform.Find("LockedMask");
+                var lockedMask = thirItem.transform.Find("LockedMask");
                 var view = thirItem.transform.Find("Button");
                 if (propArray[j].UnlockType == EUnlockType.Coin) // 判断此道具锁定方式
                 {
@@ -134,9 +134,9 @@ public class SecMenu : MonoBehaviour
                     DataManager.Instance.DataUnlocked.UnlockedVideoItemList.Contains(propArray[j].Name)))
                     {
                         var temp = propArray[j];
-                        coinBtnModel.gameObject.SetActive(true);
-                        coinBtnModel.Find("ValueText").GetComponent<Text>().text = temp.UnlockValue.ToString();
-                        coinBtnModel.GetComponent<Button>().onClick.AddListener(() => { OnCoinBtnClick(thirItem, temp); });
+                        lockedMask.gameObject.SetActive(true);
+                        lockedMask.Find("ValueText").GetComponent<Text>().text = temp.UnlockValue.ToString();
+                        lockedMask.GetComponent<Button>().onClick.AddListener(() => { OnCoinBtnClick(thirItem, temp); });
                     }
                 }
 
@@ -180,7 +180,7 @@ public class SecMenu : MonoBehaviour
             for (int j = 0; j < propArray.Length; j++)
             {
                 var thirItem = Instantiate(ThirItemToggle, ChildMenu, false);
-                var coinBtnModel = thirItem.transform.Find("LockedMask");
+                var lockedMask = thirItem.transform.Find("LockedMask");
                 var view = thirItem.transform.Find("Toggle");
                 if (propArray[j].UnlockType == EUnlockType.Coin) // 判断此道具锁定方式
                 {
@@ -188,9 +188,9 @@ public class SecMenu : MonoBehaviour
                     DataManager.Instance.DataUnlocked.UnlockedVideoItemList.Contains(propArray[j].Name)))
                     {
                         var temp = propArray[j];
-                        coinBtnModel.gameObject.SetActive(true);
-                        coinBtnModel.Find("ValueText").GetComponent<Text>().text = temp.UnlockValue.ToString();
-                        coinBtnModel.GetComponent<Button>().onClick.AddListener(() => { OnCoinBtnClick(thirItem, temp); });
+                        lockedMask.gameObject.SetActive(true);
+                        lockedMask.Find("ValueText").GetComponent<Text>().text = temp.UnlockValue.ToString();
+                        lockedMask.GetComponent<Button>().onClick.AddListener(() => { OnCoinBtnClick(thirItem, temp); });
                     }
                 }
                 
@@ -209,7 +209,7 @@ public class SecMenu : MonoBehaviour
             thirMenu.Initialize();
         }
         // 响应 record 数据 
-        if(BodyController.Instance.Body.GetComponent<Recorder>().TryGetRecord(numStr, out int value))
+        if(BodyController.Instance.Body.GetComponent<Recorder>().TryGetRecord(category, out int value))
         {
             // 获取当前选择的道具列表
             List<Toggle> list = ChildMenu.GetComponent<ThirMenu>().ToggleList;
@@ -266,10 +266,10 @@ public class SecMenu : MonoBehaviour
         
         if (DataManager.Instance.DataUser.GachaCoin >= baseProp.UnlockValue)
         {
-            GameObject unlockedNotice = Instantiate(ResourcesManager.Instance.PaymentConfirmPopupBoxPrefab, transform.root, false);
-            unlockedNotice.GetComponent<UIPaymentConfirmPopupBox>().LockedMaskObj = beUnlockedObj.transform.Find("LockedMask").gameObject;
-            unlockedNotice.GetComponent<UIPaymentConfirmPopupBox>().BaseProp = baseProp;
-            unlockedNotice.GetComponent<UIPaymentConfirmPopupBox>().ShowData(baseProp);
+            GameObject paymentConfirmPopupBox = Instantiate(ResourcesManager.Instance.PaymentConfirmPopupBoxPrefab, transform.root, false);
+            paymentConfirmPopupBox.GetComponent<UIPaymentConfirmPopupBox>().LockedMaskObj = beUnlockedObj.transform.Find("LockedMask").gameObject;
+            paymentConfirmPopupBox.GetComponent<UIPaymentConfirmPopupBox>().BaseProp = baseProp;
+            paymentConfirmPopupBox.GetComponent<UIPaymentConfirmPopupBox>().ShowData(baseProp);
         }
         else
         {
