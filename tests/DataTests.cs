@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The catalogue and the saves (J3).</summary>
+/// <summary>The catalogue and the saves.</summary>
 public class DataTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Dressing up, colours, unlocks, decorations, backgrounds, characters and the collection (J7-J13, J15).</summary>
+/// <summary>Dressing up, colours, unlocks, decorations, backgrounds, characters and the collection.</summary>
 public class DressUpTests
 {
     const string Items = "Canvas/Menus/ThirMenu/Content/";
