@@ -183,8 +183,8 @@ public class ColorBox : MonoBehaviour
 
         BodyController.Instance.DyeEye(lump, dir, null);
 
-        EyeModel temp = unit as EyeModel;
-        if (temp.Id == BodyController.Instance.Body.GetComponent<Recorder>().LastEye.Id)
+        EyeModel eye = unit as EyeModel;
+        if (eye.Id == BodyController.Instance.Body.GetComponent<Recorder>().LastEye.Id)
         {
             if (dir == "LeftEye")
             {
@@ -199,7 +199,7 @@ public class ColorBox : MonoBehaviour
         }
         else
         {
-            EyeModel eyeModel = temp.Clone() as EyeModel;
+            EyeModel eyeModel = eye.Clone() as EyeModel;
             if (dir == "LeftEye")
             {
                 eyeModel.LeftColor = resPath;

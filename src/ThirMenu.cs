@@ -21,8 +21,7 @@ public class ThirMenu : MonoBehaviour
 
   public void Initialize() {
     ToggleList.Clear();
-    Toggle[] ts = transform.GetComponentsInChildren<Toggle>();
-    ToggleList.AddRange(ts);
+    ToggleList.AddRange(transform.GetComponentsInChildren<Toggle>());
   }
 
   public void ThirItemToggleRespond(bool isOn) {

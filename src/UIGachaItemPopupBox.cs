@@ -47,7 +47,7 @@ public class UIGachaItemPopupBox : MonoBehaviour
       ExtraBox.GetComponent<AudioSource>().Play();
       chargeBar.ResetChargeBar();
       chargeBar.ChargeFull = false;
-      transform.parent.GetComponent<UIGacha>().DrawOptonally(EDrawOption.ExtraReward);
+      uiGacha.DrawOptonally(EDrawOption.ExtraReward);
     }
     if (NewPropImage.gameObject.activeSelf) {
       NewPropImage.gameObject.SetActive(false);
